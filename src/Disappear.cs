@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Animator state behaviour with no overrides, so it adds nothing.
+/// </summary>
+public class Disappear : StateMachineBehaviour {
+}
