@@ -255,7 +255,9 @@ public static class Scenes
         spawner.gravitationObjector = gravitationObjector;
 
         GameObject coin = Prefab("Coin");
-        coin.AddComponent<CoinScript>().pointsForDestroying = 0;
+        CoinScript coinScript = coin.AddComponent<CoinScript>();
+        coinScript.pointsForDestroying = 0;
+        coinScript.coinsForDestroying = 25;
         Dying(coin);
         HitBox(coin, "CoinSprite", 0.8f);
         spawner.coin = coin;

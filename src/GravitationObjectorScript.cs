@@ -85,7 +85,8 @@ public class GravitationObjectorScript : ObjectorScript
             {
                 anim.SetBool("shot", true);
                 // If the turret dies before the beam ever touched it, rockets is still null and
-                // this loop throws.
+                // there is nothing to explode.
+                if (rockets != null)
                 foreach (Rocket r in rockets)
                 {
                     if (r != null)
@@ -116,7 +117,7 @@ public class GravitationObjectorScript : ObjectorScript
     {
         if (collision.tag == "Objector" && shot)
         {
-            collision.GetComponent<ObjectorScript>().setShot(true);
+            collision.GetComponentInParent<ObjectorScript>().setShot(true);
         }
     }
 }

@@ -97,6 +97,7 @@ public class PauseMenuScript : MonoBehaviour
             if (UnityEngine.Random.value < 0.35)
             {
                 UnityAdsScript unityAds = (UnityAdsScript)gameObject.AddComponent(typeof(UnityAdsScript));
+                unityAds.setPurchase(0, ObjectorSpawner.gameCoins);
                 unityAds.startAd(false);
             } else
             {
