@@ -66,7 +66,9 @@ public static class Scenes
     /// <summary>The hit box tagged "Objector", three levels below the root (Laser and Rocket look it up so).</summary>
     static GameObject HitBox(GameObject root, string body, float size)
     {
-        GameObject hit = Go(body, Go("Body", Go("Hitbox", root.transform).transform).transform, 0, 0, "Objector");
+        GameObject hitbox = Go("Hitbox", root.transform);
+        hitbox.AddComponent<Rigidbody2D>();
+        GameObject hit = Go(body, Go("Body", hitbox.transform).transform, 0, 0, "Objector");
         hit.AddComponent<SpriteRenderer>();
         Box(hit, size, size);
         return hit;

@@ -56,9 +56,7 @@ public class GameTests
         ObjectorSpawner spawner = Start.Game();
         Play.Frames(5);
         ObjectorScript target = Start.Objectors()[0];
-        Start.Keys(true, KeyCode.W, KeyCode.UpArrow);
-        Play.Frames((int)System.Math.Round((4 - target.rb.position.y) * 10));
-        Start.HoldBoth();
+        Start.Aim(target.rb.position.y);
         Play.Frames(30);
         Assert.InRange(target.Health, 0.5f, 8);
         Play.Frames(90);

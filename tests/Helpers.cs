@@ -28,16 +28,14 @@ static class Start
     }
 
     /// <summary>The beam sweeps the field: both cannons down to the bottom, then up to the top.</summary>
-    public static void Sweep(int times = 1)
+    public static void Sweep(int times = 1, System.Func<bool> until = null)
     {
-        for (int i = 0; i < times; i++)
+        for (int i = 0; i < times * 160 && until?.Invoke() != true; i++)
         {
-            Keys(true, KeyCode.W, KeyCode.UpArrow);
-            Play.Frames(80);
-            Keys(false, KeyCode.W, KeyCode.UpArrow);
-            Keys(true, KeyCode.S, KeyCode.DownArrow);
-            Play.Frames(80);
-            Keys(false, KeyCode.S, KeyCode.DownArrow);
+            bool down = i % 160 < 80;
+            Keys(false, KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow);
+            Keys(true, down ? KeyCode.W : KeyCode.S, down ? KeyCode.UpArrow : KeyCode.DownArrow);
+            Play.Frames(1);
         }
     }
 
@@ -56,6 +54,16 @@ static class Start
     public static ObjectorScript[] Objectors() => Object.FindObjectsOfType<ObjectorScript>().Where(o => !o.shot).ToArray();
 
     public static T One<T>() where T : Object => Object.FindObjectsOfType<T>().Single();
+
+    /// <summary>Both cannons, at one height, move to y and are held there.</summary>
+    public static void Aim(float y)
+    {
+        float now = Object.FindObjectsOfType<Cannon>()[0].transform.position.y;
+        Keys(false, KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow);
+        if (y < now) Keys(true, KeyCode.W, KeyCode.UpArrow); else Keys(true, KeyCode.S, KeyCode.DownArrow);
+        Play.Frames((int)System.Math.Round(System.Math.Abs(now - y) * 10));
+        HoldBoth();
+    }
 
     /// <summary>Both cannons held still and active: up and down keys of each side at once.</summary>
     public static void HoldBoth() => Keys(true, KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow);
