@@ -22,9 +22,41 @@ static class Start
     public static ObjectorSpawner Game(string button = "Menu/PlayButton", params (string key, int value)[] saved)
     {
         Menu(saved);
+        return Enter(button);
+    }
+
+    public static ObjectorSpawner Enter(string button = "Menu/PlayButton")
+    {
         Assert.True(Play.Click(button));
         Play.Frames(1);
         return One<ObjectorSpawner>();
+    }
+
+    /// <summary>All objectors spawn at the centre; plain ones survive the beam and fire rockets of 25.</summary>
+    public static ObjectorSpawner CentreField(ObjectorSpawner spawner)
+    {
+        spawner.GetComponent<BoxCollider2D>().size = new Vector2(0.01f, 0.01f);
+        spawner.pointsGravitation = 0;
+        spawner.objector.GetComponent<ObjectorScript>().maxHealth = 1000;
+        spawner.objector.GetComponent<ObjectorScript>().damage = 25;
+        return spawner;
+    }
+
+    /// <summary>Runs frames until the game is over.</summary>
+    public static void UntilGameOver()
+    {
+        for (int i = 0; i < 3000 && !Laser.gameOver; i++) Play.Frames(1);
+        Assert.True(Laser.gameOver);
+    }
+
+    /// <summary>What the program prints while the action runs.</summary>
+    public static string Printed(System.Action action)
+    {
+        var writer = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(writer);
+        try { action(); } finally { System.Console.SetOut(console); }
+        return writer.ToString();
     }
 
     /// <summary>The beam sweeps the field: both cannons down to the bottom, then up to the top.</summary>

@@ -44,21 +44,10 @@ public class ObjectorTypeTests
         Assert.Equal("100/100", Start.Text("Canvas/HealthBar/Text"));
     }
 
-    /// <summary>All objectors spawn at the centre; plain ones survive the beam and fire rockets of 25.</summary>
-    static ObjectorSpawner CentreField(string button, params (string, int)[] saved)
-    {
-        ObjectorSpawner spawner = Start.Game(button, saved);
-        spawner.GetComponent<BoxCollider2D>().size = new Vector2(0.01f, 0.01f);
-        spawner.pointsGravitation = 0;
-        spawner.objector.GetComponent<ObjectorScript>().maxHealth = 1000;
-        spawner.objector.GetComponent<ObjectorScript>().damage = 25;
-        return spawner;
-    }
-
     [Fact]
     public void AGravitationTurretInTheBeamPullsRocketsTakesTheirDamageAndDiesMarkingWhatTouchesIt()
     {
-        ObjectorSpawner spawner = CentreField("Menu/PlayButton");
+        ObjectorSpawner spawner = Start.CentreField(Start.Game());
         spawner.prevalenceGravitation = 100000;
         Play.Frames(5);
         spawner.prevalenceGravitation = 0;
@@ -83,7 +72,7 @@ public class ObjectorTypeTests
     [Fact]
     public void ATurretDyingBeforeTheBeamTouchedItHasNoRocketsToExplode()
     {
-        ObjectorSpawner spawner = CentreField("Menu/PlayButton");
+        ObjectorSpawner spawner = Start.CentreField(Start.Game());
         spawner.prevalenceGravitation = 100000;
         Play.Frames(5);
         GravitationObjectorScript turret = Start.One<GravitationObjectorScript>();
@@ -95,7 +84,7 @@ public class ObjectorTypeTests
     [Fact]
     public void WithTheBlackHoleAbilityBlackRocketsHitObjectorsForTwentyTimesTheirDamage()
     {
-        ObjectorSpawner spawner = CentreField("Menu/UpgradePlay", ("abilitiesBlackHoleLvlSave", 1), ("prevalenceBlackHoleLvlSave", 50), ("healthLvlSave", 148));
+        ObjectorSpawner spawner = Start.CentreField(Start.Game("Menu/UpgradePlay", ("abilitiesBlackHoleLvlSave", 1), ("prevalenceBlackHoleLvlSave", 50), ("healthLvlSave", 148)));
         spawner.prevalenceObjector = 1;
         spawner.startNumberObjectors = 6;
         spawner.GetComponent<BoxCollider2D>().size = new Vector2(10, 0.01f);
