@@ -313,11 +313,23 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A boss tagged "Boss" with "Hitbox"/"Sprites", whose child 0 is the body's sprite.</summary>
+    static T Boss<T>(string name, out Transform sprites) where T : BigObjectorScript
+    {
+        GameObject boss = Prefab(name, "Boss");
+        T script = boss.AddComponent<T>();
+        script.maxHealth = 200;
+        script.pointsForDestroying = 10;
+        script.coinsForDestroying = 100;
+        Dying(boss, true);
+        sprites = HitBox(boss, "Sprite", 2).transform.parent;
+        sprites.gameObject.name = "Sprites";
+        return script;
+    }
+
     static GameObject Boss1()
     {
-        GameObject boss = Prefab("Boss1", "Boss");
-        BigObjectorScript1 script = boss.AddComponent<BigObjectorScript1>();
-        script.maxHealth = 200;
+        BigObjectorScript1 script = Boss<BigObjectorScript1>("Boss1", out Transform sprites);
         script.damage = 10;
         script.maxRotation = 30;
         script.minSpeed = 10;
@@ -325,25 +337,17 @@ public static class Scenes
         script.maxMaxSpeed = 60;
         script.rotationChangeTime = 2;
         script.attackStart = 0.5f;
-        script.pointsForDestroying = 10;
-        script.coinsForDestroying = 100;
-        Dying(boss, true);
-        GameObject body = HitBox(boss, "Sprite", 2);
-        Transform sprites = body.transform.parent;
-        sprites.gameObject.name = "Sprites";
         Go("Circle", sprites).AddComponent<SpriteRenderer>();
         Go("Health", sprites).AddComponent<TextMesh>();
-        GameObject zone = Go("DamageZone", boss.transform, 0, 0, "DamageZone");
+        GameObject zone = Go("DamageZone", script.transform, 0, 0, "DamageZone");
         zone.AddComponent<DamageZoneScript>();
         Box(zone, 20, 0.6f);
-        return boss;
+        return script.gameObject;
     }
 
     static GameObject Boss2(GameObject explosion)
     {
-        GameObject boss = Prefab("Boss2", "Boss");
-        BigObjectorScript2 script = boss.AddComponent<BigObjectorScript2>();
-        script.maxHealth = 200;
+        BigObjectorScript2 script = Boss<BigObjectorScript2>("Boss2", out Transform sprites);
         script.numberLauncher = 6;
         script.distanceLauncher = 1.5f;
         script.scaleLauncher = new Vector3(1, 1, 1);
@@ -353,15 +357,10 @@ public static class Scenes
         script.rotationChangeTime = 2;
         script.minRotationChangeTime = 0.5f;
         script.rocketSpeed = 3;
-        script.pointsForDestroying = 10;
-        script.coinsForDestroying = 100;
-        Dying(boss, true);
-        Transform sprites = HitBox(boss, "Sprite", 2).transform.parent;
-        sprites.gameObject.name = "Sprites";
         Go("Launcher", sprites);
         script.launcher = Prefab("Launcher");
         script.launcher.AddComponent<SpriteRenderer>();
         script.rocketBoss = Rocket("BossRocket", explosion);
-        return boss;
+        return script.gameObject;
     }
 }

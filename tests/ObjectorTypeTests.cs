@@ -72,8 +72,9 @@ public class ObjectorTypeTests
     [Fact]
     public void ATurretDyingBeforeTheBeamTouchedItHasNoRocketsToExplode()
     {
-        ObjectorSpawner spawner = Start.CentreField(Start.Game());
+        ObjectorSpawner spawner = Start.Game();
         spawner.prevalenceGravitation = 100000;
+        spawner.pointsGravitation = 0;
         Play.Frames(5);
         GravitationObjectorScript turret = Start.One<GravitationObjectorScript>();
         turret.getDamage(1000);
