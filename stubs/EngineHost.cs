@@ -121,7 +121,7 @@ namespace UnityEngine
                         .FirstOrDefault(m => m.Name == name);
                 methods[(type, name)] = method;
             }
-            if (method == null) return;
+            if (method == null || method.GetParameters().Length > args.Length) return;
             try
             {
                 method.Invoke(target, method.GetParameters().Length == 0 ? null : args);

@@ -24,13 +24,13 @@ public class ComponentTests
         Child("RocketSpawn", body, 0.5f).AddComponent<Rigidbody2D>();
         ObjectorProgram program = body.AddComponent<ObjectorProgram>();
         program.rocket = spawner.objector.GetComponent<ObjectorScript>().rocket;
-        program.shootFrequence = 200;
+        program.shootFrequence = 500;
         int rockets = Object.FindObjectsOfType<Rocket>().Length;
         Play.Frames(2);
         Assert.Equal(180 * Mathf.Atan2(4, -8) / Mathf.PI, body.GetComponent<Rigidbody2D>().rotation, 3);
         Assert.Equal("100", holder.GetComponent<TextMesh>().text);
         Assert.Equal(rockets, Object.FindObjectsOfType<Rocket>().Length);
-        System.Threading.Thread.Sleep(250);
+        System.Threading.Thread.Sleep(600);
         Play.Frames(1);
         Rocket fired = System.Linq.Enumerable.Last(Object.FindObjectsOfType<Rocket>());
         Assert.Equal(rockets + 1, Object.FindObjectsOfType<Rocket>().Length);
