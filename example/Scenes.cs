@@ -248,6 +248,7 @@ public static class Scenes
         GravitationObjectorScript gravitation = gravitationObjector.AddComponent<GravitationObjectorScript>();
         gravitation.pointsForDestroying = 3;
         gravitation.coinsForDestroying = 30;
+        gravitation.tm = gravitationObjector.AddComponent<TextMesh>();
         gravitationObjector.AddComponent<Rigidbody2D>();
         Dying(gravitationObjector);
         Go("Kreis", gravitationObjector.transform).AddComponent<SpriteRenderer>();
@@ -260,8 +261,9 @@ public static class Scenes
         CoinScript coinScript = coin.AddComponent<CoinScript>();
         coinScript.pointsForDestroying = 0;
         coinScript.coinsForDestroying = 25;
+        coinScript.tm = coin.AddComponent<TextMesh>();
         Dying(coin);
-        HitBox(coin, "CoinSprite", 0.8f);
+        coinScript.sr = HitBox(coin, "CoinSprite", 0.8f).GetComponent<SpriteRenderer>();
         spawner.coin = coin;
 
         spawner.endBosses = new[] { Boss1(), Boss2(explosion) };

@@ -4,11 +4,13 @@ using Xunit;
 
 public class BossTests
 {
-    /// <summary>The challenge game with a boss after every point: the first kill calls one.</summary>
+    /// <summary>The challenge game with a boss after every point: the first kill calls one, with coins on the field.</summary>
     static ObjectorSpawner BossAfterEveryPoint(params (string, int)[] saved)
     {
         ObjectorSpawner spawner = Start.Game(saved: saved);
         spawner.pointsBoss = 1;
+        spawner.startNumberObjectors = 6;
+        spawner.prevalenceCoin = 500;
         Play.Frames(5);
         Start.Sweep(5, () => spawner.getActualPoints() > 0);
         return spawner;
@@ -20,6 +22,8 @@ public class BossTests
         ObjectorSpawner spawner = BossAfterEveryPoint(("damageLvlSave", 1));
         Assert.Equal(1, spawner.getActualPoints());
         Assert.DoesNotContain(Start.Objectors(), o => !(o is BigObjectorScript));
+        Assert.Contains(Object.FindObjectsOfType<CoinScript>(), coin => coin.tm.text == "0");
+        int coins = ObjectorSpawner.gameCoins;
         Play.Frames(2);
         BigObjectorScript1 boss = Start.One<BigObjectorScript1>();
         Start.Aim(0);
@@ -34,7 +38,7 @@ public class BossTests
         Assert.NotEqual("100/100", Start.Text("Canvas/HealthBar/Text"));
         for (int i = 0; i < 600 && !boss.shot; i++) Play.Frames(1);
         Assert.Equal(11, spawner.getActualPoints());
-        Assert.Equal(100, ObjectorSpawner.gameCoins);
+        Assert.Equal(coins + 100, ObjectorSpawner.gameCoins);
         Assert.False(zone.activeSelf);
         Play.Frames(40);
         Assert.True(boss == null);
