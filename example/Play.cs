@@ -41,9 +41,11 @@ public static class Play
 
     static string PathOf(Transform t) => t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 
-    /// <summary>A Button's click, or a Toggle flipped; only an active, interactable one on screen.</summary>
+    /// <summary>A Button's click, or a Toggle flipped; only an active, interactable one on screen. As in Unity, where a
+    /// click is handled inside a frame, every script that is on has had its Start by then.</summary>
     public static bool Click(string path)
     {
+        EngineHost.StartScripts();
         GameObject go = Find(path);
         if (go == null || !OnScreen(go)) return false;
         if (go.GetComponent<Button>() is Button button && button.interactable)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the part of the engine that loads scenes and runs
 // frames. Unity can't run here. The host-side members (not Unity's) are all in this class:
 //   Frame(dt)                        runs one frame
+//   StartScripts()                   starts the scripts that haven't started (a click is handled in a frame)
 //   RegisterScene(name, build)       the code that builds a scene (Unity keeps scenes in files)
 //   Hold(key) / Release(key)         keys held by the player
 //   Touch(fingerId, position, phase) sets one finger; touch input is on from the first touch
@@ -55,12 +56,7 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            foreach (MonoBehaviour script in Scripts().Where(s => !s.started).ToList())
-                if (Runs(script))
-                {
-                    script.started = true;
-                    Call(script, "Start");
-                }
+            StartScripts();
             if (Time.timeScale > 0)
             {
                 RunAll("FixedUpdate");
@@ -85,6 +81,17 @@ namespace UnityEngine
             Input.fingers.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < Input.fingers.Count; i++)
                 Input.fingers[i] = new Touch { fingerId = Input.fingers[i].fingerId, position = Input.fingers[i].position, phase = TouchPhase.Stationary };
+        }
+
+        /// <summary>Start once for each script that runs and hasn't started: the frame's first pass, and before a click.</summary>
+        public static void StartScripts()
+        {
+            foreach (MonoBehaviour script in Scripts().Where(s => !s.started).ToList())
+                if (Runs(script))
+                {
+                    script.started = true;
+                    Call(script, "Start");
+                }
         }
 
         static void Clear()

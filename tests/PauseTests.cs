@@ -41,10 +41,8 @@ public class PauseTests
         Start.Game(saved: ("highlightedRockets", 1));
         Play.Frames(2);
         Assert.True(Play.Click("PauseMenu/OptionsButton"));
-        Play.Frames(1);
-        Assert.True(Play.Find("PauseMenu/OptionsMenu/HighlightingRockets").GetComponent<Toggle>().isOn);
-        Assert.False(Play.Find("PauseMenu/OptionsMenu/AnimatedLaser").GetComponent<Toggle>().isOn);
         Play.Click("PauseMenu/OptionsMenu/AnimatedLaser");
+        Assert.True(Play.Find("PauseMenu/OptionsMenu/HighlightingRockets").GetComponent<Toggle>().isOn);
         Assert.Equal(1, PlayerPrefs.GetInt("animatedLaser"));
         Assert.True(Laser.animatedLaser);
 
