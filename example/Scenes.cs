@@ -236,6 +236,7 @@ public static class Scenes
         GameObject shieldObjector = Prefab("ShieldObjector", "ShieldObjector");
         shieldObjectorScript shield = shieldObjector.AddComponent<shieldObjectorScript>();
         shield.maxHealth = shield.Health = 50;
+        shield.regPerSec = 20;
         shieldObjector.AddComponent<Rigidbody2D>();
         shieldObjector.AddComponent<SpriteRenderer>();
         Dying(shieldObjector);

@@ -54,13 +54,14 @@ public class CharacterEdgeScript : MonoBehaviour {
         if(downR) {r = r - 0.1f;}
         
         // l / (l + r) is the fraction along the edge. For example, l 1 and r 3 put the point a
-        // quarter of the way from edgeL.
+        // quarter of the way from edgeL. With l + r at 0 there is no such point and the body stays.
+        if (l + r == 0) {return;}
         float ySum = (l / (l + r) * d);
         Vector2 point = new Vector2((l / (l + r)) * xDif + edgeL.position.x, (l / (l + r)) * yDif + edgeL.position.y);
         
         float length = Mathf.Sqrt(l * l + ySum * ySum);
         float k = (xDif / yDif);
-        float y = Mathf.Sqrt(length * length / (1 + k));
+        float y = Mathf.Sqrt(length * length / (1 + k * k));
         rb2d.position = point + new Vector2(y, k * y);
 	}
 

@@ -242,7 +242,7 @@ public class ObjectorSpawner : MonoBehaviour
             highscoreShow.text = "HS: " + highscore; 
         }
         // A cap of 0 or below means no limit.
-        if ((numberObjectors < maxNumberObjectors) || maxNumberObjectors <= 0)
+        if ((startNumberObjectors + points / 10 < maxNumberObjectors) || maxNumberObjectors <= 0)
         {
             numberObjectors = startNumberObjectors + points / 10;
         }
@@ -275,6 +275,8 @@ public class ObjectorSpawner : MonoBehaviour
                 go.GetComponent<ObjectorScript>().destroy();
             }
             spawnedObjectors.Clear();
+            shieldObjectorActive = false;
+            gravitationObjectorActive = false;
         }
         spawnedObjectors.Remove(gameObject);
     }

@@ -64,23 +64,21 @@ public class HandleScript : MonoBehaviour
                     touchActive = false;
                     return;
                 }
-                // On a cancelled touch, the handle tries to hand control to a finger already over
-                // it. Only the first touch is tested, because both branches return.
+                // On a cancelled touch, the handle hands control to the first other finger already
+                // over it, else it is released.
                 if (Input.GetTouch(touchID).phase == TouchPhase.Canceled)
                 {
                     foreach (Touch t in Input.touches)
                     {
                         Vector2 aux = Camera.main.ScreenToWorldPoint(t.position);
-                        // This bounds check uses the collider size without lossyScale, unlike the
-                        // check used to start a touch below, so on a scaled handle the two areas
-                        // differ.
-                        if (-bc.size.x / 2 < aux.x - transform.position.x)
+                        // The same scaled bounds as the check used to start a touch below.
+                        if (t.fingerId != actualFingerID && -bc.size.x * transform.lossyScale.x / 2 < aux.x - transform.position.x)
                         {
-                            if (aux.x - transform.position.x < bc.size.x / 2)
+                            if (aux.x - transform.position.x < bc.size.x * transform.lossyScale.x / 2)
                             {
-                                if (-bc.size.y / 2 < aux.y - transform.position.y)
+                                if (-bc.size.y * transform.lossyScale.y / 2 < aux.y - transform.position.y)
                                 {
-                                    if (aux.y - transform.position.y < bc.size.y / 2)
+                                    if (aux.y - transform.position.y < bc.size.y * transform.lossyScale.y / 2)
                                     {
                                         actualFingerID = t.fingerId;
                                         touchActive = true;
@@ -89,9 +87,9 @@ public class HandleScript : MonoBehaviour
                                 }
                             }
                         }
-                        touchActive = false;
-                        return;
                     }
+                    touchActive = false;
+                    return;
                 }
                 Vector2 touchTarget = Camera.main.ScreenToWorldPoint(Input.GetTouch(touchID).position);
                 lastY = y;

@@ -57,7 +57,7 @@ public class ObjectorProgram : MonoBehaviour
         actualDirection = new Vector2(nextAim.rb.position.x - rb.position.x, nextAim.rb.position.y - rb.position.y);
         actualAngle = 180 * Mathf.Atan2(nextAim.rb.position.y - rb.position.y, nextAim.rb.position.x - rb.position.x) / Mathf.PI;
         rb.MoveRotation(actualAngle);
-        if (sw.ElapsedMilliseconds >= shootFrequence)
+        if (sw.ElapsedMilliseconds >= shootFrequence && Time.timeScale != 0)
         {
             float distance = Mathf.Sqrt((rb.position.x - nextAim.rb.position.x) * (rb.position.x - nextAim.rb.position.x) + (rb.position.y - nextAim.rb.position.y) * (rb.position.y - nextAim.rb.position.y));
             GameObject spawnedRocket = Instantiate(rocket, rbSpawn.position, Quaternion.identity);

@@ -30,8 +30,8 @@ public class shieldObjectorScript : ObjectorScript
             // back.
             if (!shot && Health < maxHealth)
             {
-                // Heals 20 per second whatever the frame rate.
-                Health += Time.deltaTime * 20;
+                // Heals regPerSec per second whatever the frame rate.
+                Health += Time.deltaTime * regPerSec;
                 // Clamp so the last frame's overshoot never shows above maxHealth.
                 if (maxHealth < Health)
                 {

@@ -4,13 +4,15 @@ using Xunit;
 
 public class BossTests
 {
-    /// <summary>The challenge game with a boss after every point: the first kill calls one, with coins on the field.</summary>
+    /// <summary>The challenge game with a boss after every point: the first kill calls one, with coins and a shield objector on the field.</summary>
     static ObjectorSpawner BossAfterEveryPoint(params (string, int)[] saved)
     {
         ObjectorSpawner spawner = Start.Game(saved: saved);
         spawner.pointsBoss = 1;
         spawner.startNumberObjectors = 6;
         spawner.prevalenceCoin = 500;
+        spawner.prevalenceShield = 500;
+        spawner.pointsShield = 0;
         Play.Frames(5);
         Start.Sweep(5, () => spawner.getActualPoints() > 0);
         return spawner;
@@ -43,6 +45,7 @@ public class BossTests
         Play.Frames(40);
         Assert.True(boss == null);
         Assert.NotEmpty(Start.Objectors());
+        Assert.NotEmpty(Object.FindObjectsOfType<shieldObjectorScript>());
     }
 
     [Fact]

@@ -39,6 +39,14 @@ public class ComponentTests
         Assert.Equal(-2 * velocity.y, velocity.x, 3);
         program.loseLifes(30);
         Assert.Equal("70", holder.GetComponent<TextMesh>().text);
+
+        Play.Click("Canvas/PauseButton");
+        System.Threading.Thread.Sleep(600);
+        Play.Frames(1);
+        Assert.Equal(rockets + 1, Object.FindObjectsOfType<Rocket>().Length);
+        Play.Click("Canvas/PauseButton");
+        Play.Frames(1);
+        Assert.Equal(rockets + 2, Object.FindObjectsOfType<Rocket>().Length);
     }
 
     [Fact]
@@ -66,11 +74,22 @@ public class ComponentTests
         CharacterEdgeScript character = go.AddComponent<CharacterEdgeScript>();
         character.edgeL = Child("EdgeL", null).AddComponent<Rigidbody2D>();
         character.edgeR = Child("EdgeR", null, 4, 4).AddComponent<Rigidbody2D>();
+        Play.Frames(2);
+        Assert.Equal((0f, 0f), (body.position.x, body.position.y));
         character.l = 1;
         character.r = 3;
-        Play.Frames(2);
+        Play.Frames(1);
         Assert.Equal(1 + Mathf.Sqrt(1.5f), body.position.x, 3);
         Assert.Equal(1 + Mathf.Sqrt(1.5f), body.position.y, 3);
+        GameObject steep = Child("Steep", null);
+        CharacterEdgeScript down = steep.AddComponent<CharacterEdgeScript>();
+        steep.AddComponent<Rigidbody2D>();
+        down.edgeL = character.edgeL;
+        down.edgeR = Child("EdgeDown", null, 4, -2).AddComponent<Rigidbody2D>();
+        down.l = 1;
+        down.r = 3;
+        Play.Frames(1);
+        Assert.Equal(1.5f, (steep.GetComponent<Rigidbody2D>().position - new Vector2(1, -0.5f)).magnitude, 3);
         Start.Keys(true, KeyCode.W, KeyCode.DownArrow);
         Play.Frames(1);
         Assert.Equal((1.1f, 2.9f), (character.l, character.r));
