@@ -139,7 +139,7 @@ public class Laser : MonoBehaviour
                     {
                         // Damage is per second: lifeSteal 10 at 60 fps takes about 0.167 per
                         // frame.
-                        os.loseLifes(Time.deltaTime * (float)lifeSteal);
+                        os.loseLifes(Time.deltaTime * lifeSteal);
                     }
                 }
             }

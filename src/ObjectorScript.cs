@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Vector2 = UnityEngine.Vector2;
 
 /// <summary>
 /// Enemy that turns toward the nearest cannon and fires rockets at a fixed interval; a boss
