@@ -70,15 +70,15 @@ public class HandleScript : MonoBehaviour
                 {
                     foreach (Touch t in Input.touches)
                     {
-                        Vector2 aux = Camera.main.ScreenToWorldPoint(t.position);
+                        Vector2 touchPoint = Camera.main.ScreenToWorldPoint(t.position);
                         // The same scaled bounds as the check used to start a touch below.
-                        if (t.fingerId != actualFingerID && -bc.size.x * transform.lossyScale.x / 2 < aux.x - transform.position.x)
+                        if (t.fingerId != actualFingerID && -bc.size.x * transform.lossyScale.x / 2 < touchPoint.x - transform.position.x)
                         {
-                            if (aux.x - transform.position.x < bc.size.x * transform.lossyScale.x / 2)
+                            if (touchPoint.x - transform.position.x < bc.size.x * transform.lossyScale.x / 2)
                             {
-                                if (-bc.size.y * transform.lossyScale.y / 2 < aux.y - transform.position.y)
+                                if (-bc.size.y * transform.lossyScale.y / 2 < touchPoint.y - transform.position.y)
                                 {
-                                    if (aux.y - transform.position.y < bc.size.y * transform.lossyScale.y / 2)
+                                    if (touchPoint.y - transform.position.y < bc.size.y * transform.lossyScale.y / 2)
                                     {
                                         actualFingerID = t.fingerId;
                                         touchActive = true;
@@ -115,14 +115,14 @@ public class HandleScript : MonoBehaviour
                 for (int i = 0; i < Input.touchCount; i++)
                 {
 
-                    Vector2 aux = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
-                    if (-bc.size.x * transform.lossyScale.x / 2 < aux.x - transform.position.x)
+                    Vector2 touchPoint = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
+                    if (-bc.size.x * transform.lossyScale.x / 2 < touchPoint.x - transform.position.x)
                     {
-                        if (aux.x - transform.position.x < bc.size.x * transform.lossyScale.x / 2)
+                        if (touchPoint.x - transform.position.x < bc.size.x * transform.lossyScale.x / 2)
                         {
-                            if (-bc.size.y * transform.lossyScale.y / 2 < aux.y - transform.position.y)
+                            if (-bc.size.y * transform.lossyScale.y / 2 < touchPoint.y - transform.position.y)
                             {
-                                if (aux.y - transform.position.y < bc.size.y * transform.lossyScale.y / 2)
+                                if (touchPoint.y - transform.position.y < bc.size.y * transform.lossyScale.y / 2)
                                 {
                                     // A new grab needs a touch that begins inside the handle, so a
                                     // finger sliding onto it does not take control.

@@ -95,11 +95,12 @@ public class UnityAdsScript : MonoBehaviour {
         return wert;
     }
     /// <summary>
-    /// i is the reward and a the coin count the display starts from; set both before startAd.
+    /// reward is what a finished ad adds and startCoins the coin count the display starts from;
+    /// set both before startAd.
     /// </summary>
-    public void setPurchase(int i, int a)
+    public void setPurchase(int reward, int startCoins)
     {
-        purchasingForFinishing = i;
-        oldCoins = a;
+        purchasingForFinishing = reward;
+        oldCoins = startCoins;
     }
 }
