@@ -224,14 +224,10 @@ public class ObjectorScript : MonoBehaviour
 
     public void laserActive()
     {
-        // A local that is reset on every call, so the full per-frame value is always subtracted.
-        float prevLifeSteal = 0;
         if (laser)
         {
             // Per-second drain turned into a per-frame amount.
-            float actLifeSteal = lifeStealPerSecond * Time.deltaTime;
-            loseLifes(actLifeSteal - prevLifeSteal);
-            prevLifeSteal = actLifeSteal;
+            loseLifes(lifeStealPerSecond * Time.deltaTime);
         }
     }
 
